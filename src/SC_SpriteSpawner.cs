@@ -75,6 +75,7 @@ public class SC_SpriteSpawner : MonoBehaviour
             t.Kill();
         }
         inGameMenu.SetActive(false);
+        StopAllCoroutines();
         // Restored before Invoke, which runs on scaled time and would never fire at timeScale 0.
         Time.timeScale = 1;
         Invoke("DelayedResume",0.8f);
