@@ -1,7 +1,6 @@
 // The host's part: builds the scene the scripts expect, runs 60 frames a second and turns typed commands
 // into a player's taps and button clicks.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -86,9 +85,9 @@ public class Scene
     /// <summary>One frame; then each tile that rose past the Bottom trigger's top edge (y -5) leaves it.</summary>
     void Frame()
     {
-        var before = Tiles().ToDictionary(t => t, t => t.transform.position.y);
+        var before = Component.FindObjectsOfType<SC_Tile>().ToDictionary(t => t, t => t.transform.position.y);
         Engine.Frame(1 / 60f);
-        foreach (var t in Tiles())
+        foreach (var t in Component.FindObjectsOfType<SC_Tile>())
             if (before.TryGetValue(t, out var y) && y <= -5 && t.transform.position.y > -5)
                 bottom.SendMessage("OnTriggerExit2D", t.GetComponent<Collider2D>());
     }
