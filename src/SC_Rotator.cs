@@ -7,7 +7,7 @@ public class SC_Rotator : MonoBehaviour
     }
     void Update()
     {
-        // fixedDeltaTime ignores timeScale, so it keeps turning each frame, even while paused.
-        transform.Rotate(Vector3.forward*Time.fixedDeltaTime*130);
+        // unscaledDeltaTime ignores timeScale, so it keeps turning 130 degrees a second, even while paused.
+        transform.Rotate(Vector3.forward*Time.unscaledDeltaTime*130);
     }
 }

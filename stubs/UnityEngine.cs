@@ -23,10 +23,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float timeScale = 1, deltaTime;
+        public static float timeScale = 1, deltaTime, unscaledDeltaTime;
         internal static double scaled, real; // summed in double, so that 90 frames of 1/60 s reach 1.5 s
         public static float time => (float)scaled;
-        public static float fixedDeltaTime => 0.02f;
     }
 
     public static class Screen { public static float dpi = 160; }
@@ -75,7 +74,7 @@ namespace UnityEngine
         {
             Time.deltaTime = seconds * Time.timeScale;
             Time.scaled += Time.deltaTime;
-            Time.real += seconds;
+            Time.real += Time.unscaledDeltaTime = seconds;
             Each(b => b.Call("Update"));
             for (Timer t; (t = timers.Where(t => (t.real ? Time.real : Time.scaled) >= t.due).OrderBy(t => t.due).FirstOrDefault()) != null;)
             {

@@ -181,6 +181,6 @@ public class GameTests
         Die();
         var angle = s.spinner.eulerAngles.z;
         Run("wait 0.5");
-        Assert.Equal(angle + 30 * 130 * 0.02f, s.spinner.eulerAngles.z, 2);
+        Assert.Equal(angle + 130 * 0.5f, s.spinner.eulerAngles.z, 2);
     }
 }
