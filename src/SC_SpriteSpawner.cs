@@ -120,14 +120,12 @@ public class SC_SpriteSpawner : MonoBehaviour
         // Range(-2,2) gives -2..1, so x is one of four columns: -1.875, -0.625, 0.625, 1.875. The
         // first tile starts at y -7.
         lastTransform = Instantiate(GetRandomTile(), new Vector3((UnityEngine.Random.Range(-2,2)+offset) * (screenSize/4), -5 - tileLength, 0), Quaternion.identity);
-		lastTransform.localScale = lastTransform.localScale * 1;
 		lastTile = lastTransform.GetComponent<SC_Tile>();
         lastTile.Initialize(this);
         // Six more tiles, each 2.5 below the last, down to y -22.
         for (int i = 0; i < 6; i++)
         {
             lastTransform = Instantiate(GetRandomTile(), new Vector3((UnityEngine.Random.Range(-2, 2) + offset) * (screenSize / 4), lastTransform.position.y - tileLength - offset, 0), Quaternion.identity);
-			lastTransform.localScale = lastTransform.localScale * 1;
 			lastTile = lastTransform.GetComponent<SC_Tile>();
             lastTile.Initialize(this);
         }
@@ -137,13 +135,11 @@ public class SC_SpriteSpawner : MonoBehaviour
     {
         isPaused = false;
         lastTransform = Instantiate(GetRandomTile(), new Vector3((UnityEngine.Random.Range(-2, 2) + offset) * (screenSize / 4), -5 - tileLength, 0), Quaternion.identity);
-        lastTransform.localScale = lastTransform.localScale * 1;
         lastTile = lastTransform.GetComponent<SC_Tile>();
         lastTile.Initialize(this);
         for (int i = 0; i < 6; i++)
         {
             lastTransform = Instantiate(GetRandomTile(), new Vector3((UnityEngine.Random.Range(-2, 2) + offset) * (screenSize / 4), lastTransform.position.y - tileLength - offset, 0), Quaternion.identity);
-            lastTransform.localScale = lastTransform.localScale * 1;
             lastTile = lastTransform.GetComponent<SC_Tile>();
             lastTile.Initialize(this);
         }
@@ -170,7 +166,6 @@ public class SC_SpriteSpawner : MonoBehaviour
     /// </summary>
     public void SpawnTile() {
         lastTransform = Instantiate(GetRandomTile(), new Vector3((UnityEngine.Random.Range(-2,2)+offset) * (screenSize / 4), lastTransform.position.y - tileLength - offset, 0), Quaternion.identity);
-		lastTransform.localScale = lastTransform.localScale * 1;
         lastTile = lastTransform.GetComponent<SC_Tile>();
         lastTile.Initialize(this);
     }

@@ -166,7 +166,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        public Vector3 position, localScale = new Vector3(1, 1, 1), eulerAngles;
+        public Vector3 position, eulerAngles;
         public void Rotate(Vector3 angles) => eulerAngles = eulerAngles + angles;
     }
 
