@@ -50,7 +50,6 @@ public class SC_InGameMenu : MonoBehaviour
         }
         bScoreT.text = "BEST: "+PlayerPrefs.GetInt("BestScore");
         scoreT.text = "Score:\n"+spawner.score;
-        bool flag = deathCount % 3 == 2;
         // Continue is offered only when a video is cached and none was used this run.
         if (Chartboost.hasRewardedVideo(CBLocation.GameScreen) == true && !spawner.usedVideo)
         {
@@ -59,7 +58,7 @@ public class SC_InGameMenu : MonoBehaviour
         else {
             video.interactable = false;
         }
-        if (Chartboost.hasInterstitial(CBLocation.HomeScreen) == true && flag)
+        if (Chartboost.hasInterstitial(CBLocation.HomeScreen) == true && deathCount % 3 == 2)
         {
             Chartboost.showInterstitial(CBLocation.HomeScreen);
         }
